@@ -449,6 +449,12 @@ namespace shanago_dash
                 iプレイヤーＧＨ[i, IＧＨＰ＿下降] = DX.LoadGraph(GAME.S画像フォルダ + s + "fall.png");
             }
 
+            // 表情ＧＨ
+            iＰ表情ＧＨ[IＧＨ表情＿笑顔] = DX.LoadGraph("graphic\\face_smile.png");
+            iＰ表情ＧＨ[IＧＨ表情＿得意] = DX.LoadGraph("graphic\\face_proud.png");
+            iＰ表情ＧＨ[IＧＨ表情＿動揺] = DX.LoadGraph("graphic\\face_upset.png");
+            iＰ表情ＧＨ[IＧＨ表情＿泣顔] = DX.LoadGraph("graphic\\face_cry.png");
+
             // ブロックＧＨ
             iブロックＧＨ[ IＧＨブロック＿空白 ]=DX.LoadGraph( "graphic\\clear.png" );
             iブロックＧＨ[ IＧＨブロック＿道路 ]=DX.LoadGraph( "graphic\\road.png" );
@@ -546,28 +552,7 @@ namespace shanago_dash
             // メインループ
             while(DX.ProcessMessage() == 0 && DX.CheckHitKey(DX.KEY_INPUT_ESCAPE)==0 )
             {
-                while( ( DX.GetNowCount() - i現在時刻) < D１フレーム時間)
-                {
-                }
-                i現在時刻 = DX.GetNowCount();
-
-                //ＦＰＳ取得
-                if((i現在時刻 - iＦＰＳ計測時刻) >= 1000)
-                {
-                    iＦＰＳ=iＦＰＳカウンタ;
-                    iＦＰＳカウンタ=0;
-                    iＦＰＳ計測時刻=i現在時刻;
-                }
-
-    //入力キー取得
-                //入力を取得
-                int i入力キー = DX.GetJoypadInputState(DX.PAD_INPUT_1);
-
-                //押したときのフラグを格納(エッジ入力)
-                iエッジ入力 = i入力キー & (~i入力);
-
-                //旧入力値を更新
-                i入力 = i入力キー;
+                FrameInput();
 
                 if( (iエッジ入力 & DX.PAD_INPUT_1)!=0 )
                 {
@@ -611,7 +596,7 @@ namespace shanago_dash
 
                     if(iカーソル位置 == 2)
                     {
-                        System.Diagnostics.Process.Start(URLランキングページ);
+                        OpenURL(URLランキングページ);
                     }
                     else
                     {
@@ -641,6 +626,32 @@ namespace shanago_dash
             }
 
             return -1;
+        }
+        // フレーム待ち・ＦＰＳ取得・入力キー取得
+        private static void FrameInput()
+        {
+            while( ( DX.GetNowCount() - i現在時刻) < D１フレーム時間)
+            {
+            }
+            i現在時刻 = DX.GetNowCount();
+
+            //ＦＰＳ取得
+            if((i現在時刻 - iＦＰＳ計測時刻) >= 1000)
+            {
+                iＦＰＳ=iＦＰＳカウンタ;
+                iＦＰＳカウンタ=0;
+                iＦＰＳ計測時刻=i現在時刻;
+            }
+
+            //入力キー取得
+            //入力を取得
+            int i入力キー = DX.GetJoypadInputState(DX.PAD_INPUT_1);
+
+            //押したときのフラグを格納(エッジ入力)
+            iエッジ入力 = i入力キー & (~i入力);
+
+            //旧入力値を更新
+            i入力 = i入力キー;
         }
         private static void Zougen(ref int i値, int i増加量, int i最大値)
         {
@@ -697,28 +708,7 @@ namespace shanago_dash
             // メインループ
             while(DX.ProcessMessage() == 0 && DX.CheckHitKey(DX.KEY_INPUT_ESCAPE)==0 )
             {
-                while( ( DX.GetNowCount() - i現在時刻) < D１フレーム時間)
-                {
-                }
-                i現在時刻 = DX.GetNowCount();
-
-                //ＦＰＳ取得
-                if((i現在時刻 - iＦＰＳ計測時刻) >= 1000)
-                {
-                    iＦＰＳ=iＦＰＳカウンタ;
-                    iＦＰＳカウンタ=0;
-                    iＦＰＳ計測時刻=i現在時刻;
-                }
-
-    //入力キー取得
-                //入力を取得
-                int i入力キー = DX.GetJoypadInputState(DX.PAD_INPUT_1);
-
-                //押したときのフラグを格納(エッジ入力)
-                iエッジ入力 = i入力キー & (~i入力);
-
-                //旧入力値を更新
-                i入力 = i入力キー;
+                FrameInput();
                 if ((iエッジ入力 & DX.PAD_INPUT_1) != 0)
                 {
                     iカーソル位置++;
