@@ -91,9 +91,9 @@ namespace GameTests
         [Fact]
         public void Pause_StopsTheWorldAndItsEntriesResumeRetryAndGoToTitle()
         {
-            // ポーズ中は右を押しても動かない。0 で戻り、再びポーズして 1 (リトライ)
-            Assert.Equal(0, Game.Run("ActMain", Game.ToPlay, 64, Game.Frames(4, 30), 0, 16, 0, 64, 0, 1, 0, 16));
-            Assert.Equal(GAME.Iチップサイズ * 2, pl.GetX());
+            // ポーズ中は右を押しても動かない。0 で戻って 10 フレーム走り、再びポーズして 1 (リトライ)
+            Assert.Equal(0, Game.Run("ActMain", Game.ToPlay, 64, Game.Frames(4, 30), 0, 16, Game.Frames(4, 10), 64, Game.Frames(4, 30), 0, 1, 0, 16));
+            Assert.InRange(pl.GetX(), GAME.Iチップサイズ * 2 + 5, GAME.Iチップサイズ * 2 + 20);
 
             // 上で 0 から 2 (タイトルに戻る)
             Game.Call("ActInit");
@@ -139,15 +139,15 @@ namespace GameTests
         [Fact]
         public void Player_StopsAtAWallAndBouncesOffTheCeilingWithTheCrashSound()
         {
-            // 一段高い道路の手前で止まる
-            int i壁 = Game.FindColumn(7, 1, 0) * GAME.Iチップサイズ;
-            pl.Init(i壁 - 40, IＹ, 0);
-            for (int i = 0; i < 20; i++)
+            // 宙で高架の横にぶつかると止まる
+            int i壁 = Game.FindColumn(4, 1, 0) * GAME.Iチップサイズ;
+            pl.Init(i壁 - GAME.IＰ実ＨサイズＸ[GAME.IＧＨＰ＿下降] - 1, 4 * GAME.Iチップサイズ + 32, 0);
+            for (int i = 0; i < 10; i++)
             {
                 pl.Move(1, 0, false);
             }
-            Assert.True(pl.GetVX() < 1.0, pl.GetVX().ToString());
-            Assert.True(pl.GetX() + GAME.IＰ実ＨサイズＸ[0] < i壁);
+            Assert.True(pl.GetVX() < 0.5, pl.GetVX().ToString());
+            Assert.True(pl.GetX() + GAME.IＰ実ＨサイズＸ[GAME.IＧＨＰ＿下降] < i壁);
 
             // 高架の下で跳ぶと天井で下向きに跳ね返り、衝突音
             GAME.seＳＥ.Play();
