@@ -554,7 +554,7 @@ namespace shanago_dash
             {
                 FrameInput();
 
-                if( (iエッジ入力 & DX.PAD_INPUT_1)!=0 )
+                if( (iエッジ入力 & DX.PAD_INPUT_DOWN)!=0 )
                 {
                     iカーソル位置++;
                     if(iカーソル位置 > i最大カーソル位置)
@@ -563,7 +563,7 @@ namespace shanago_dash
                     }
                     seＳＥ.FlagOn(IＳＥ＿セレクト);
                 }
-                if( ( iエッジ入力 & DX.PAD_INPUT_8 )!=0 )
+                if( ( iエッジ入力 & DX.PAD_INPUT_UP )!=0 )
                 {
                     iカーソル位置--;
                     if(iカーソル位置<0)
@@ -572,7 +572,7 @@ namespace shanago_dash
                     }
                     seＳＥ.FlagOn(IＳＥ＿セレクト);
                 }
-                if( ( iエッジ入力 & DX.PAD_INPUT_2 )!=0 )
+                if( ( iエッジ入力 & DX.PAD_INPUT_LEFT )!=0 )
                 {
                     i使用キャラＩＤ--;
                     if(i使用キャラＩＤ<0)
@@ -581,7 +581,7 @@ namespace shanago_dash
                     }
                     seＳＥ.FlagOn( IＳＥ＿セレクト );
                 }
-                if( ( iエッジ入力 & DX.PAD_INPUT_4 )!=0 )
+                if( ( iエッジ入力 & DX.PAD_INPUT_RIGHT )!=0 )
                 {
                     i使用キャラＩＤ++;
                     if(i使用キャラＩＤ>IＰ最大キャラＩＤ)
@@ -645,7 +645,7 @@ namespace shanago_dash
 
             //入力キー取得
             //入力を取得
-            int i入力キー = DX.GetJoypadInputState(DX.PAD_INPUT_1);
+            int i入力キー = DX.GetJoypadInputState(DX.DX_INPUT_KEY_PAD1);
 
             //押したときのフラグを格納(エッジ入力)
             iエッジ入力 = i入力キー & (~i入力);
@@ -709,7 +709,7 @@ namespace shanago_dash
             while(DX.ProcessMessage() == 0 && DX.CheckHitKey(DX.KEY_INPUT_ESCAPE)==0 )
             {
                 FrameInput();
-                if ((iエッジ入力 & DX.PAD_INPUT_1) != 0)
+                if ((iエッジ入力 & DX.PAD_INPUT_DOWN) != 0)
                 {
                     iカーソル位置++;
                     if (iカーソル位置 > i最大カーソル位置)
@@ -718,7 +718,7 @@ namespace shanago_dash
                     }
                     seＳＥ.FlagOn(IＳＥ＿セレクト);
                 }
-                if ((iエッジ入力 & DX.PAD_INPUT_8) != 0)
+                if ((iエッジ入力 & DX.PAD_INPUT_UP) != 0)
                 {
                     iカーソル位置--;
                     if (iカーソル位置 < 0)
@@ -888,19 +888,19 @@ namespace shanago_dash
             
             if(iゲーム状態==I状態＿プレイ)
             {
-                if( (i入力 & DX.PAD_INPUT_8) != 0)    // 上
+                if( (i入力 & DX.PAD_INPUT_UP) != 0)    // 上
                 {
                     iy--;
                 }
-                if( (i入力 & DX.PAD_INPUT_1) !=0)     // 下
+                if( (i入力 & DX.PAD_INPUT_DOWN) !=0)     // 下
                 {
                     iy++;
                 }
-                if( (i入力 & DX.PAD_INPUT_2) !=0)     // 左
+                if( (i入力 & DX.PAD_INPUT_LEFT) !=0)     // 左
                 {
                     ix--;
                 }
-                if( (i入力 & DX.PAD_INPUT_4) !=0)     // 右
+                if( (i入力 & DX.PAD_INPUT_RIGHT) !=0)     // 右
                 {
                     ix++;
                 }

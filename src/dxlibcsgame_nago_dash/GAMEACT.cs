@@ -223,11 +223,11 @@ namespace shanago_dash
         // メニュー：上下でカーソル、決定で選んだ位置を返す。選ばなければ -1
         private static int MenuSelect()
         {
-            if ((iエッジ入力 & DX.PAD_INPUT_8) != 0)
+            if ((iエッジ入力 & DX.PAD_INPUT_UP) != 0)
             {
                 Zougen(ref iカーソル位置, -1, i最大カーソル位置);
             }
-            if ((iエッジ入力 & DX.PAD_INPUT_1) != 0)
+            if ((iエッジ入力 & DX.PAD_INPUT_DOWN) != 0)
             {
                 Zougen(ref iカーソル位置, 1, i最大カーソル位置);
             }

@@ -28,10 +28,12 @@ namespace DxLibDLL
         public const int DX_PLAYTYPE_BACK = 1;
         public const int DX_PLAYTYPE_LOOP = 3;
         public const int KEY_INPUT_ESCAPE = 0x01;
-        public const int PAD_INPUT_1 = 1;       // 下
-        public const int PAD_INPUT_2 = 2;       // 左
-        public const int PAD_INPUT_4 = 4;       // 右
-        public const int PAD_INPUT_8 = 8;       // 上
+        public const int DX_INPUT_KEY = 0x1000;         // キーボード
+        public const int DX_INPUT_KEY_PAD1 = 0x1001;    // キーボードとパッド１
+        public const int PAD_INPUT_DOWN = 1;
+        public const int PAD_INPUT_LEFT = 2;
+        public const int PAD_INPUT_RIGHT = 4;
+        public const int PAD_INPUT_UP = 8;
 
         // テスト用：１フレーム１件のパッド入力。null なら窓のキーを読む。空になると窓を閉じたのと同じ
         public static Queue<int> InputQueue = null;
@@ -335,8 +337,13 @@ namespace DxLibDLL
             return (hs押下キー.Contains(Keys.Escape) || hs未読キー.Contains(Keys.Escape)) ? 1 : 0;
         }
 
+        // パッドはつながっていないので、キーボードを含む種類のときだけキーを読む
         public static int GetJoypadInputState(int InputType)
         {
+            if ((InputType & DX_INPUT_KEY) == 0)
+            {
+                return 0;
+            }
             if (InputQueue != null)
             {
                 return iキュー入力;

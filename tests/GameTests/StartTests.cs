@@ -68,8 +68,8 @@ namespace GameTests
             Game.Call("TitleInit");
             Game.Set("i使用キャラＩＤ", 0);
 
-            // 上で 0→3、下で 3→0、上で 3、左で車 0→8、右で 8→0→1、決定
-            Assert.Equal(3, Game.Run("TitleMain", 8, 0, 1, 0, 8, 0, 2, 0, 4, 0, 4, 0, 16));
+            // ジャンプ (X) では動かない。上で 0→3、下で 3→0、上で 3、左で車 0→8、右で 8→0→1、決定
+            Assert.Equal(3, Game.Run("TitleMain", 32, 0, 8, 0, 1, 0, 8, 0, 2, 0, 4, 0, 4, 0, 16));
             Assert.Equal(1, Game.Get<int>("i使用キャラＩＤ"));
         }
 
