@@ -271,7 +271,7 @@ namespace shanago_dash
             DX.ChangeWindowMode(DX.TRUE);
 
             //解像度と画面モード設定
-            DX.SetGraphMode(I画面幅, I画面高, I数値画像高);
+            DX.SetGraphMode(I画面幅, I画面高, 16);
 
             //ＤＸライブラリ初期化処理
             if (DX.DxLib_Init() == -1)
@@ -426,11 +426,11 @@ namespace shanago_dash
             iＳメーターＧＨ[ 9]=DX.LoadGraph(  "graphic\\smeter09.png" );
             iＳメーターＧＨ[10]=DX.LoadGraph(  "graphic\\smeter10.png" );
             iＳメーターＧＨ[11]= DX.LoadGraph( "graphic\\smeter11.png" );
-            iＳメーターＧＨ[IＧＨブロック＿ゴール後] = DX.LoadGraph("graphic\\smeter12.png");
-            iＳメーターＧＨ[I表示マップ幅] = DX.LoadGraph("graphic\\smeter13.png");
+            iＳメーターＧＨ[12] = DX.LoadGraph("graphic\\smeter12.png");
+            iＳメーターＧＨ[13] = DX.LoadGraph("graphic\\smeter13.png");
             iＳメーターＧＨ[14] = DX.LoadGraph("graphic\\smeter14.png");
             iＳメーターＧＨ[15]=DX.LoadGraph(  "graphic\\smeter15.png" );
-            iＳメーターＧＨ[I数値画像高] = DX.LoadGraph("graphic\\smeter16.png");
+            iＳメーターＧＨ[16] = DX.LoadGraph("graphic\\smeter16.png");
             iＳメーターＧＨ[17]= DX.LoadGraph( "graphic\\smeter17.png" );
             iＳメーターＧＨ[18]=DX.LoadGraph(  "graphic\\smeter18.png" );
             iＳメーターＧＨ[19]= DX.LoadGraph( "graphic\\smeter19.png" );
@@ -1005,9 +1005,9 @@ namespace shanago_dash
         {
             iスコア += i加算スコア;
 
-            if (iスコア >= Math.Pow(DＰ最高速度基本, Iスコア桁数))
+            if (iスコア >= Math.Pow(10, Iスコア桁数))
             {
-                iスコア = (int)Math.Pow(DＰ最高速度基本, Iスコア桁数) - 1;
+                iスコア = (int)Math.Pow(10, Iスコア桁数) - 1;
             }
 
             if (iハイスコア < iスコア)
@@ -1232,7 +1232,7 @@ namespace shanago_dash
                 {
                     DX.DrawString(170, 310, "     リトライ     ", DX.GetColor(255, 255, 255));                    
                     DX.DrawString(170, 340, "     タイトルに戻る", DX.GetColor(255, 255, 255));
-                    DX.DrawString(I最大クリアカウンタ, 310 + Iフォントサイズ * iカーソル位置, "⇒", DX.GetColor(255, 255, 255));
+                    DX.DrawString(180, 310 + Iフォントサイズ * iカーソル位置, "⇒", DX.GetColor(255, 255, 255));
                 }
 
             }
@@ -1291,7 +1291,7 @@ namespace shanago_dash
                 iX間隔 = I数値大画像幅;
             }
 
-            int tk = I数値画像幅;
+            int tk = 10;
             int tj = 0;
             while (true)
             {
@@ -1301,7 +1301,7 @@ namespace shanago_dash
                 }
 
                 tj++;
-                tk *= I数値画像幅;
+                tk *= 10;
             }
 
             for (int i = 0; i < i最大桁数; i++)
@@ -1313,11 +1313,11 @@ namespace shanago_dash
                 }
                 else
                 {
-                    iTm = i数値 % I数値画像幅;
+                    iTm = i数値 % 10;
                 }
                 DX.DrawGraph(iＸ + (i最大桁数 - 1 - i) * iX間隔, iＹ, i数字ＧＨ[iタイプ, iTm], DX.TRUE);
 
-                i数値 = i数値 / I数値画像幅;
+                i数値 = i数値 / 10;
             }
         }
 
