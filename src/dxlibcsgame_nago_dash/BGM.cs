@@ -5,13 +5,13 @@ namespace shanago_dash
 {
     class BGM
     {
-        private int[] iＢＧＭＳＨ = new int[2];
+        private int[] iＢＧＭＳＨ = new int[GAME.IＢＧＭＳＨ最大数];
 
         //BGMロード
         public void Load()
         {
-            iＢＧＭＳＨ[0] = DxLibDLL.DX.LoadSoundMem("sound\\shanago_highway.mp3");
-            iＢＧＭＳＨ[1] = 0;
+            iＢＧＭＳＨ[GAME.IＢＧＭ＿ＢＧＭ１] = DxLibDLL.DX.LoadSoundMem("sound\\shanago_highway.mp3");
+            iＢＧＭＳＨ[GAME.IＢＧＭ＿ＢＧＭ２] = 0;
         }
 
         //BGMオン
@@ -32,7 +32,7 @@ namespace shanago_dash
         //BGMオフ（すべてのBGM)
         public void Stop()
         {
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < GAME.IＢＧＭＳＨ最大数; i++)
             {
                 if (DxLibDLL.DX.CheckSoundMem(iＢＧＭＳＨ[i]) == 1)
                 {

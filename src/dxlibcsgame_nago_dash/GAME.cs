@@ -487,7 +487,7 @@ namespace shanago_dash
 
             // BGM
             bgmＢＧＭ.Load();
-            bgmＢＧＭ.SetLoopPosition(0, 0);
+            bgmＢＧＭ.SetLoopPosition(IＢＧＭ＿ＢＧＭ１, 0);
 
             // SE
             seＳＥ.Load();
@@ -1058,7 +1058,7 @@ namespace shanago_dash
             else if (iＧマップデータ背景[iy_chip, ix_chip] == IＧＨブロック＿スコア)
             {
                 iＧマップデータ背景[iy_chip, ix_chip] = IＧＨブロック＿空白;
-                int i加算スコア = 1000 * (1 + DX.GetRand(4));
+                int i加算スコア = Iスコア基準 * (1 + DX.GetRand(4));
                 ScoreAdd(i加算スコア);
                 PopAdd((int)idＸ, (int)idＹ - Iチップサイズ, i加算スコア.ToString(), DX.GetColor(255, 150, 50));
                 plプレイヤー.AddMaxVelocity(0.1);
@@ -1093,8 +1093,8 @@ namespace shanago_dash
             DX.ClearDrawScreen();
 
             // 背景
-            DX.DrawRectGraph(-i背景スクロールＸ+I背景画像幅, 0, 0, 0, i背景スクロールＸ, I背景画像高, i背景ＧＨ[0], DX.FALSE , DX.FALSE);
-            DX.DrawRectGraph(     0, 0, i背景スクロールＸ, 0, I背景画像幅-i背景スクロールＸ, I背景画像高, i背景ＧＨ[0], DX.FALSE , DX.FALSE);
+            DX.DrawRectGraph(-i背景スクロールＸ+I背景画像幅, 0, 0, 0, i背景スクロールＸ, I背景画像高, i背景ＧＨ[IＧＨ背＿背景], DX.FALSE , DX.FALSE);
+            DX.DrawRectGraph(     0, 0, i背景スクロールＸ, 0, I背景画像幅-i背景スクロールＸ, I背景画像高, i背景ＧＨ[IＧＨ背＿背景], DX.FALSE , DX.FALSE);
 
 
             // マップ描画
@@ -1259,7 +1259,7 @@ namespace shanago_dash
             {
                 for (int iCntX = ix-1; iCntX < ix + I表示マップ幅+1; iCntX++ )
                 {
-                    if (iCntX < 0 || iCntX > (Iマップ幅 - 1) || iMap[iy, iCntX] == 0 || iMap[iy, iCntX]==IＧＨブロック＿空白ＢＬ)
+                    if (iCntX < 0 || iCntX > (Iマップ幅 - 1) || iMap[iy, iCntX] == IＧＨブロック＿空白 || iMap[iy, iCntX]==IＧＨブロック＿空白ＢＬ)
                     {
                         continue;
                     }
@@ -1360,7 +1360,7 @@ namespace shanago_dash
                         }
 
                         // マップ前景グラフィックデータ
-                        iＧマップデータ前景[iCntY, iCntX] = 0;
+                        iＧマップデータ前景[iCntY, iCntX] = IＧＨブロック＿空白;
                         if (Iマップ前景フラグ[iTmp] == 1)
                         {
                             iＧマップデータ前景[iCntY, iCntX] = iTmp;

@@ -75,9 +75,9 @@ namespace shanago_dash
         public void AddMaxVelocity(double idＶ)
         {
             d最高速度 += idＶ;
-            if (d最高速度 > 20.0)
+            if (d最高速度 > GAME.DＰ最高速度上限)
             {
-                d最高速度 = 20.0;
+                d最高速度 = GAME.DＰ最高速度上限;
             }
         }
 
@@ -126,7 +126,7 @@ namespace shanago_dash
             d前Ｘ = this.dＸ;
             d速度Ｘ = 0.0;
             d速度Ｙ = 0.0;
-            d最高速度 = 10.0;
+            d最高速度 = GAME.DＰ最高速度基本;
             d現在最高速度 = this.d最高速度;
             i向き = 1;
             b走フラグ = false;
@@ -157,7 +157,7 @@ namespace shanago_dash
                 this.d現在最高速度 = this.d最高速度;
 
             int iチップ = this.GetChipParam(this.dＸ, 544, 1);
-            if (iチップ == 11 || iチップ == 12) GAME.ResultReady();
+            if (iチップ == GAME.IＧＨブロック＿ゴール || iチップ == GAME.IＧＨブロック＿ゴール後) GAME.ResultReady();
             // 走り
             if (wi左右フラグ != 0)
             {
@@ -186,12 +186,12 @@ namespace shanago_dash
                     iチップ = GetChipParam(dＸ - dＨサイズＸ, dＹ + 64 + 1, 1);
                     switch (iチップ)
                     {
-                        case 3:
+                        case GAME.IＧＨブロック＿カーブ:
                             this.d現在最高速度 = this.d最高速度 / 2.0;
                             d加速度Ｘ /= 4;
                             break;
 
-                        case 4:
+                        case GAME.IＧＨブロック＿上り坂:
                             // 滑り床
                             if (wi左右フラグ == -1)
                             { // 滑り床 進行左
@@ -205,7 +205,7 @@ namespace shanago_dash
                             }
                             break;
 
-                        case 5:
+                        case GAME.IＧＨブロック＿下り坂:
                             //滑り床 逆進行
                             if (wi左右フラグ == -1)
                             { // 滑り床 逆進行左
@@ -237,7 +237,7 @@ namespace shanago_dash
             // 煙生成
             if (wi左右フラグ != 0 && b跳フラグ == false)
             {
-                if (i煙出現カウンタ % 10 == 0)
+                if (i煙出現カウンタ % GAME.I煙出現最大カウンタ == 0)
                 {
                     i煙出現カウンタ = 0;
                     GAME.SmokeAdd((int)dＸ + i向き * 32 * (-1), (int)dＹ + 5, i向き);
@@ -250,9 +250,9 @@ namespace shanago_dash
             }
 
             // 最高速度制御
-            if (d現在最高速度 > 20.0)
+            if (d現在最高速度 > GAME.DＰ最高速度上限)
             {
-                d現在最高速度 = 20.0;
+                d現在最高速度 = GAME.DＰ最高速度上限;
             }
 
             d速度Ｘ += d加速度Ｘ;
@@ -271,7 +271,7 @@ namespace shanago_dash
             {
                 if (wbジャンプフラグ)
                 {
-                    d速度Ｙ = -11.0;
+                    d速度Ｙ = -GAME.DＰジャンプ力;
                     b跳フラグ = true;
                 }
             }
@@ -296,7 +296,7 @@ namespace shanago_dash
             if (b走フラグ)
             {
                 i走カウンタ++;
-                if (i走カウンタ >= 20)
+                if (i走カウンタ >= GAME.IＰ最大走カウンタ)
                 {
                     i走カウンタ = 0;
                 }
@@ -389,7 +389,7 @@ namespace shanago_dash
 
             if (b反射フラグ)
             {
-                GAME.SetSE(3);
+                GAME.SetSE(GAME.IＳＥ＿衝突);
             }
 
             return 0;
@@ -407,11 +407,11 @@ namespace shanago_dash
             double dＹ判定 = indＹ + rd移動量Ｙ;
             if (GetChipParam(dＸ判定, dＹ判定, 0) == 1)
             {
-                double dチップ左 = (int)(dＸ判定 / 64.0) * 64.0;
-                double dチップ右 = (((int)(dＸ判定 / 64.0)) + 1) * 64.0;
+                double dチップ左 = (int)(dＸ判定 / GAME.Iチップサイズ) * GAME.Iチップサイズ;
+                double dチップ右 = (((int)(dＸ判定 / GAME.Iチップサイズ)) + 1) * GAME.Iチップサイズ;
                 double dチップ上, dチップ下;
-                dチップ上 = (int)(dＹ判定 / 64.0) * 64.0;
-                dチップ下 = (((int)(dＹ判定 / 64.0)) + 1) * 64.0;
+                dチップ上 = (int)(dＹ判定 / GAME.Iチップサイズ) * GAME.Iチップサイズ;
+                dチップ下 = (((int)(dＹ判定 / GAME.Iチップサイズ)) + 1) * GAME.Iチップサイズ;
                 if (rd移動量Ｙ > 0.0)
                 {
                     rd移動量Ｙ = dチップ上 - indＹ - 1.0;
@@ -441,10 +441,10 @@ namespace shanago_dash
         // 
         private int GetChipParam(double indＸ, double indＹ, int type)
         {
-            int i = (int)indＸ / 64;
-            int j = (int)indＹ / 64;
+            int i = (int)indＸ / GAME.Iチップサイズ;
+            int j = (int)indＹ / GAME.Iチップサイズ;
             // キャラがマップ外にあるとき
-            if (i < 0 || i >= 1000 || j < 0 || j >= 10)
+            if (i < 0 || i >= GAME.Iマップ幅 || j < 0 || j >= GAME.Iマップ高)
             {
                 return 0;
             }
@@ -471,12 +471,12 @@ namespace shanago_dash
             if (i向き == -1)
             {
                 // 左向きならＸ軸反転
-                DX.DrawTurnGraph((int)(dＸ - 64.0) + (int)GAME.getMapBaseX(), (int)(dＹ - 64.0), GAME.iプレイヤーＧＨ[iキャラＩＤ, state], DX.TRUE);
+                DX.DrawTurnGraph((int)(dＸ - GAME.IＰＣＨサイズ) + (int)GAME.getMapBaseX(), (int)(dＹ - GAME.IＰＣＨサイズ), GAME.iプレイヤーＧＨ[iキャラＩＤ, state], DX.TRUE);
             }
             else
             {
                 //　右向きならＸ軸反転しない
-                DX.DrawGraph((int)(dＸ - 64.0 + (int)GAME.getMapBaseX()), (int)(dＹ - 64.0), GAME.iプレイヤーＧＨ[iキャラＩＤ, state], DX.TRUE);
+                DX.DrawGraph((int)(dＸ - GAME.IＰＣＨサイズ + (int)GAME.getMapBaseX()), (int)(dＹ - GAME.IＰＣＨサイズ), GAME.iプレイヤーＧＨ[iキャラＩＤ, state], DX.TRUE);
             }
         }
     }   // end of class PLAYER

@@ -8,12 +8,12 @@ namespace shanago_dash
         // ======================================================================
 
         // -- ＳＥ 変数宣言 --
-        int[] iＳＥＳＨ = new int[10]; // ＳＥハンドル
-        bool[] bＳＥフラグ = new bool[10]; // ＳＥフラグ
+        int[] iＳＥＳＨ = new int[GAME.IＳＥＳＨ最大数]; // ＳＥハンドル
+        bool[] bＳＥフラグ = new bool[GAME.IＳＥＳＨ最大数]; // ＳＥフラグ
 
         public SE()
         {
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < GAME.IＳＥＳＨ最大数; i++)
             {
                 bＳＥフラグ[i] = false;
             }
@@ -24,11 +24,11 @@ namespace shanago_dash
         // --------------------
         public void Load()
         {
-            iＳＥＳＨ[0] = DX.LoadSoundMem("sound\\select.wav");
-            iＳＥＳＨ[1] = DX.LoadSoundMem("sound\\decide.wav");
-            iＳＥＳＨ[2] = DX.LoadSoundMem("sound\\coin.wav");
-            iＳＥＳＨ[3] = DX.LoadSoundMem("sound\\bon.wav");
-            iＳＥＳＨ[4] = DX.LoadSoundMem("sound\\shanago_goal.wav");
+            iＳＥＳＨ[GAME.IＳＥ＿セレクト] = DX.LoadSoundMem("sound\\select.wav");
+            iＳＥＳＨ[GAME.IＳＥ＿決定] = DX.LoadSoundMem("sound\\decide.wav");
+            iＳＥＳＨ[GAME.IＳＥ＿取得] = DX.LoadSoundMem("sound\\coin.wav");
+            iＳＥＳＨ[GAME.IＳＥ＿衝突] = DX.LoadSoundMem("sound\\bon.wav");
+            iＳＥＳＨ[GAME.IＳＥ＿ゴール] = DX.LoadSoundMem("sound\\shanago_goal.wav");
         }
 
         // --------------------
@@ -44,7 +44,7 @@ namespace shanago_dash
         // --------------------
         public void Play()
         {
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < GAME.IＳＥＳＨ最大数; i++)
             {
                 if (bＳＥフラグ[i])
                 {
@@ -75,7 +75,7 @@ namespace shanago_dash
         // --------------------
         public void Stop()
         {
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < GAME.IＳＥＳＨ最大数; i++)
             {
                 if (DX.CheckSoundMem(iＳＥＳＨ[i]) == 1)
                 {

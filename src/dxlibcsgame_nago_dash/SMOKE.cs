@@ -44,7 +44,7 @@ namespace shanago_dash
 
                 //カウンタ
                 iカウンタ += 1;
-                if (iカウンタ >= GAME.Iポップ最大カウンタ)
+                if (iカウンタ >= GAME.I煙最大カウンタ)
                 {
                     i使用中フラグ = 0;
                     i使用数 -= 1;
@@ -75,11 +75,11 @@ namespace shanago_dash
             {
                 if (i向き == -1)
                 {
-                   DxLibDLL.DX.DrawGraph(iＸ + (int)GAME.getMapBaseX() - 32, iＹ, GAME.i煙ＧＨ[i画像番号], 1);
+                   DxLibDLL.DX.DrawGraph(iＸ + (int)GAME.getMapBaseX() - GAME.I煙Ｈサイズ, iＹ, GAME.i煙ＧＨ[i画像番号], 1);
                 }
                 else
                 {
-                   DxLibDLL.DX.DrawTurnGraph(iＸ + (int)GAME.getMapBaseX() - 32, iＹ, GAME.i煙ＧＨ[i画像番号], 1);
+                   DxLibDLL.DX.DrawTurnGraph(iＸ + (int)GAME.getMapBaseX() - GAME.I煙Ｈサイズ, iＹ, GAME.i煙ＧＨ[i画像番号], 1);
                 }
 
                 i処理数 += 1;
