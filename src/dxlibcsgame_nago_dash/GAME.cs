@@ -162,8 +162,8 @@ namespace shanago_dash
         public const int I状態＿ゲームオーバー = 90;
 
         // 文章処理
-        private const int Sテキストバッファ幅=25;
-        private const int Sテキストバッファ高 = 5;
+        private const int Iテキストバッファ幅=25;
+        private const int Iテキストバッファ高 = 5;
         private const int I文字表示時間 = 3;            // 文字の時間は、UPSで求められた値の何フレーム分か
         private const int I点滅時間 = 10;
 
@@ -219,13 +219,13 @@ namespace shanago_dash
 
         // 文章処理
         private static System.Collections.ArrayList as文章 = new System.Collections.ArrayList();
-        private static string[] sテキストバッファ = new string[Sテキストバッファ高];
+        private static string[] sテキストバッファ = new string[Iテキストバッファ高];
         private static int iイベントキャラ = 0;
         private static int iイベントＣタイプ = 0;
         private static bool bキーウェイトフラグ = false;
         private static int i文字表示カウンタ = 0;
         private static int i点滅カウンタ = 0;
-        private static bool i点滅スイッチ = false;
+        private static bool b点滅スイッチ = false;
         private static int i描画カーソルＸ = 0;
         private static int i描画カーソルＹ = 0;
         private static int i参照行位置 = 0;
@@ -762,7 +762,7 @@ namespace shanago_dash
                 
 
                 // 描画
-                DrawKeyConfigInit();
+                DrawKeyConfigScreen();
 
                 // サウンド処理
                 seＳＥ.Play();
@@ -778,7 +778,7 @@ namespace shanago_dash
 
             return -1;
         }
-        private static void DrawKeyConfigInit()
+        private static void DrawKeyConfigScreen()
         {
             DX.ClearDrawScreen();
 
@@ -870,7 +870,7 @@ namespace shanago_dash
             {
                 as文章.Add( "スタートの文章BE" );
             }
-            for(int i=0; i<Sテキストバッファ高; i++)
+            for(int i=0; i<Iテキストバッファ高; i++)
             {
                 sテキストバッファ[i]=string.Empty;
             }
@@ -884,7 +884,7 @@ namespace shanago_dash
             // プレイヤー入力値
             int ix=0;
             int iy=0;
-            bool b=false;
+            bool bジャンプ=false;
             
             if(iゲーム状態==I状態＿プレイ)
             {
@@ -906,10 +906,10 @@ namespace shanago_dash
                 }
                 if( ( i入力 & kcキーコンフィグ.iキー[Iキー＿ジャンプ] ) !=0 )
                 {
-                    b=true;
+                    bジャンプ=true;
                 }
             }            
-            plプレイヤー.Move(ix, iy, b);    // プレイヤーMove
+            plプレイヤー.Move(ix, iy, bジャンプ);    // プレイヤーMove
         }
         private static void Smoke()
         {
@@ -993,10 +993,10 @@ namespace shanago_dash
                 seＳＥ.FlagOn( IＳＥ＿ゴール );
 
                 // タイムボーナス
-                int iget = i時間分 * 60 * 100 + i時間秒 * 100 + (int)(d時間秒以下);
-                if ( iget <= 18000 )
+                int i経過時間 = i時間分 * 60 * 100 + i時間秒 * 100 + (int)(d時間秒以下);
+                if ( i経過時間 <= 18000 )
                 {
-                    int i加算スコア = (18000 - iget) * 10;
+                    int i加算スコア = (18000 - i経過時間) * 10;
                     ScoreAdd(i加算スコア);
                 }
             }
@@ -1021,13 +1021,13 @@ namespace shanago_dash
             i描画カーソルＸ = 0;
 
             // 繰り返し処理
-            if (i描画カーソルＹ >= Sテキストバッファ高)
+            if (i描画カーソルＹ >= Iテキストバッファ高)
             {
-                for (int i = 1; i < Sテキストバッファ高; i++)
+                for (int i = 1; i < Iテキストバッファ高; i++)
                 {
                     sテキストバッファ[i - 1] = sテキストバッファ[i];
                 }
-                sテキストバッファ[Sテキストバッファ高 - 1] = string.Empty;
+                sテキストバッファ[Iテキストバッファ高 - 1] = string.Empty;
                 i描画カーソルＹ--;
             }
         }
@@ -1153,7 +1153,7 @@ namespace shanago_dash
                 }
 
                 // 文字の描画
-                for (int iY = 0; iY < Sテキストバッファ高; iY++)
+                for (int iY = 0; iY < Iテキストバッファ高; iY++)
                 {
                     DX.DrawString(200, I窓ベースＹ + 10 + iY * (Iフォントサイズ + 1), sテキストバッファ[iY], DX.GetColor(255, 255, 255));
                 }
@@ -1164,11 +1164,11 @@ namespace shanago_dash
                     if (i点滅カウンタ > I点滅時間)
                     {
                         i点滅カウンタ = 0;
-                        i点滅スイッチ = !i点滅スイッチ;
+                        b点滅スイッチ = !b点滅スイッチ;
                     }
                     i点滅カウンタ++;
 
-                    if (i点滅スイッチ)
+                    if (b点滅スイッチ)
                     {
                         DX.DrawString(200 + i描画カーソルＸ * (Iフォントサイズ + 1), I窓ベースＹ + 10 + i描画カーソルＹ * (Iフォントサイズ + 1), "▼", DX.GetColor(255, 255, 255));
                     }
@@ -1291,23 +1291,23 @@ namespace shanago_dash
                 iX間隔 = I数値大画像幅;
             }
 
-            int tk = 10;
-            int tj = 0;
+            int i桁上限値 = 10;
+            int i最上位桁 = 0;
             while (true)
             {
-                if (i数値 < tk)
+                if (i数値 < i桁上限値)
                 {
                     break;
                 }
 
-                tj++;
-                tk *= 10;
+                i最上位桁++;
+                i桁上限値 *= 10;
             }
 
             for (int i = 0; i < i最大桁数; i++)
             {
 
-                if (i > tj)
+                if (i > i最上位桁)
                 {
                     iTm = 0;
                 }
