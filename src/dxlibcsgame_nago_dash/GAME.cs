@@ -1243,7 +1243,7 @@ namespace shanago_dash
         {
             // ここではマップ基準Ｘ座標は、背景スクロールＸとして見てる
 
-            int ix = (int)((0 - dマップ基準Ｘ) / (double)Iチップサイズ);
+            int ix = (int)((0 - dマップ基準Ｘ) / Iチップサイズ);
             int[,] iMap;
 
             if (i最前面 == 0)
